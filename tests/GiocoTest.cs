@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -29,7 +30,20 @@ public class GiocoTest : IDisposable
         Esegui("axis 0");
     }
 
-    public void Dispose() => server.Stop();
+    public void Dispose()
+    {
+        server.Stop();
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+    }
+
+    //un telefono con la virgola decimale
+    static void Virgola()
+    {
+        CultureInfo virgola = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        virgola.NumberFormat.NumberDecimalSeparator = ",";
+        virgola.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = virgola;
+    }
 
     static void Esegui(params string[] comandi)
     {
@@ -98,8 +112,7 @@ public class GiocoTest : IDisposable
     [Fact]
     public void AccessoSalvatoEStagioneNuova()
     {
-        Esegui("restart");
-        Registrati("mario");
+        Esegui("restart", "type RegUsername mario", "type RegPassword segre|to", "click AccountData.Registrazione", "wait 2.1"); //una password con la barra
         PlayerPrefs.SetFloat("record", 12);
         Esegui("restart");
         Assert.Null(Riga("RegistrationPanel"));
@@ -118,6 +131,7 @@ public class GiocoTest : IDisposable
     {
         Posta("registratiSeason.php", "luigi", "Android", 0);
         Posta("InsertPunteggioSeason.php", "luigi", "", 42.5f);
+        Virgola();
         Esegui("restart", "type LoginUsername luigi", "type LoginPassword sbagliata", "click LogInRegistration.logInAnotherAccount", "wait 0.1");
         Assert.Contains("wrong username or password", Riga("LoginRisposta"));
         Assert.False(PlayerPrefs.HasKey("login"));
@@ -210,20 +224,22 @@ public class GiocoTest : IDisposable
         Esegui("wait 40");
         Assert.NotNull(Riga("Acciaio(Clone)"));
         Assert.Null(Riga("Mattoni(Clone)"));
+        Esegui("wait 15");
+        Assert.Null(Riga("Alert(Clone)")); //anche il secondo razzo, riusato dal pool, toglie il suo alert
     }
 
     [Fact]
     public void FinePartitaSuUnBlocco()
     {
-        Esegui("restart");
-        Registrati("mario");
+        Virgola();
+        Esegui("restart", "type RegUsername mario", "type RegPassword segre|to", "click AccountData.Registrazione", "wait 2.1"); //una password con la barra
         Partita();
         Esegui("wait 10");
         Assert.Null(Riga("Player"));
         Assert.NotNull(Riga("HaiPerso"));
         Assert.Contains("\"6\"", Riga("PunteggioFinale"));
         Assert.Contains("\"6\"", Riga("BestScore"));
-        Assert.Contains("\"username\":\"mario\",\"valore\":6", Classifica());
+        Assert.Contains("\"username\":\"mario\",\"valore\":6,", Classifica());
     }
 
     [Fact]
@@ -251,7 +267,8 @@ public class GiocoTest : IDisposable
         Registrati("mario");
         Partita();
         Esegui("wait 2.5");
-        GameObject razzo = UnityEngine.Object.FindObjectOfType<BlockSpawner>().rocketPooler[0].GetPooledObject(); //come lo lancia lo spawner
+        ObjectPooler pooler = UnityEngine.Object.FindObjectOfType<BlockSpawner>().rocketPooler[0];
+        GameObject razzo = pooler.GetPooledObject(); //come lo lancia lo spawner
         razzo.transform.position = new Vector3(0, 2, 0);
         razzo.SetActive(true);
         Esegui("wait 0.3");
@@ -261,6 +278,14 @@ public class GiocoTest : IDisposable
         Assert.Null(Riga("HaiPerso"));
         Esegui("wait 0.5");
         Assert.NotNull(Riga("HaiPerso"));
+
+        Esegui("click GameManager.RigiocaSubito", "wait 3.1");
+        GameObject.Find("esplosioneRazzo").GetComponent<AudioSource>().Stop(); //il suono è finito
+        Assert.Same(razzo, pooler.GetPooledObject());
+        razzo.transform.position = new Vector3(0, 2, 0);
+        razzo.SetActive(true);
+        Esegui("wait 0.3");
+        Assert.Contains("playing", Riga("esplosioneRazzo"));
     }
 
     [Fact]

@@ -116,8 +116,8 @@ public class ClassificaScript : MonoBehaviour
        
         WWWForm form = new WWWForm();
         form.AddField("usern", PlayerPrefs.GetString("login").Split('|')[0]);
-        form.AddField("password", PlayerPrefs.GetString("login").Split('|')[1]);
-        form.AddField("punteggio", PlayerPrefs.GetFloat("record").ToString());
+        form.AddField("password", PlayerPrefs.GetString("login").Split(new[] { '|' }, 2)[1]);
+        form.AddField("punteggio", PlayerPrefs.GetFloat("record").ToString(System.Globalization.CultureInfo.InvariantCulture));
         Debug.Log("punteggio" + PlayerPrefs.GetFloat("record").ToString());
         form.AddField("versione", Application.version);
         StartCoroutine(InviaPunteggio(form));

@@ -28,7 +28,7 @@ public class LogInRegistration : MonoBehaviour
         {
             WWWForm form = new WWWForm();
             form.AddField("usern", PlayerPrefs.GetString("login").Split('|')[0]); //salva username dalle PlayerPrefs
-            form.AddField("password", PlayerPrefs.GetString("login").Split('|')[1]); //salva password dalle PlayerPrefs
+            form.AddField("password", PlayerPrefs.GetString("login").Split(new[] { '|' }, 2)[1]); //salva password dalle PlayerPrefs
             
             StartCoroutine(LogIn(form));
         }
@@ -117,7 +117,7 @@ public class LogInRegistration : MonoBehaviour
                 {
                     Debug.Log("i dati sono corretti");
                     rispostaText.text = "succesful login";
-                    PlayerPrefs.SetFloat("record", float.Parse(www1.text.Split('|')[1]));
+                    PlayerPrefs.SetFloat("record", float.Parse(www1.text.Split('|')[1], System.Globalization.CultureInfo.InvariantCulture));
 
                     PlayerPrefs.SetString("login", username.text + "|" + password.text);
                     username.text = string.Empty;

@@ -82,7 +82,16 @@ namespace UnityEngine
 
         public bool activeInHierarchy => inScena && attivo && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
-        public void SetActive(bool value) => attivo = value;
+        //chi si riaccende dopo l'avvio riceve OnEnable; al primo avvio arriva dopo Awake
+        public void SetActive(bool value)
+        {
+            bool riacceso = value && !attivo;
+            attivo = value;
+            foreach (MonoBehaviour s in componenti.OfType<MonoBehaviour>().Where(s => riacceso && s.avviato && activeInHierarchy))
+            {
+                Host.Invia(s, "OnEnable");
+            }
+        }
 
         public T AddComponent<T>() where T : Component, new()
         {
@@ -484,6 +493,7 @@ namespace UnityEngine
                 {
                     s.avviato = true;
                     Invia(s, "Awake");
+                    Invia(s, "OnEnable");
                     Invia(s, "Start");
                 }
             }
@@ -519,7 +529,7 @@ namespace UnityEngine
             }
         }
 
-        static void Invia(MonoBehaviour s, string messaggio, params object[] argomenti)
+        internal static void Invia(MonoBehaviour s, string messaggio, params object[] argomenti)
         {
             MethodInfo metodo = s.GetType().GetMethod(messaggio, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             metodo?.Invoke(s, BindingFlags.DoNotWrapExceptions, null, argomenti, null);

@@ -16,6 +16,13 @@ public class RazzoScript : MonoBehaviour
         alert = FindObjectsOfType<AlertScript>(); //prendo tutti gli script per l'alert
     }
 
+    void OnEnable() //il pooler riusa il razzo: nuovo lancio, nuovi alert
+    {
+        alert = FindObjectsOfType<AlertScript>();
+        avviaAnimazioneAlert = false;
+        avviaSuono = false;
+    }
+
     // Update is called once per frame
     void Update()
     {
