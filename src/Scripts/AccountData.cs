@@ -30,10 +30,7 @@ public class AccountData : MonoBehaviour
             {
                 if (password.text.Length >= 6)
                 {
-                    var encodedBytes = System.Text.Encoding.UTF8.GetBytes(username.text);
-                    var decodedString = System.Text.Encoding.UTF8.GetString(encodedBytes);
-
-                    form.AddField("usern", decodedString);
+                    form.AddField("usern", username.text);
 
                     form.AddField("password", password.text);
                     if (Application.platform == RuntimePlatform.Android)

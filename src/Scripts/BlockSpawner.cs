@@ -56,7 +56,7 @@ public class BlockSpawner : MonoBehaviour
             timeBetweenWaves = 2.5f;
 
             
-            timeBetweenWaves += difficulty / 2 - (timeSubstract) / 15;//aggiungi dell tempo proporzionale alla difficoltà e sottrai un tempo proporzionale al tempo di gioco
+            timeBetweenWaves += difficulty / 2 - timeSubstract / 15;//aggiungi dell tempo proporzionale alla difficoltà e sottrai un tempo proporzionale al tempo di gioco
 
             timeToSpawn = gameTimer + timeBetweenWaves; //il tempo di gioco al quale generare un nuovo prefab è uguale al tempo di gioco attuale più il tempo tra una generazione e l'altra
 
@@ -88,7 +88,7 @@ public class BlockSpawner : MonoBehaviour
         GameObject spawnable = null;
 
         //aggiungiamo questa condizione per generare un razzo
-        if (Mathf.Abs((gameTimer - rocketSpawnTime)) < timeBetweenWaves - 1) //spawniamone uno se il valore assoluto del tempo se la differenza è minore di 1 c'è un problema un pò limite che non è risolvibile abbastanza facilmente
+        if (Mathf.Abs(gameTimer - rocketSpawnTime) < timeBetweenWaves - 1) //spawniamone uno se il valore assoluto del tempo se la differenza è minore di 1 c'è un problema un pò limite che non è risolvibile abbastanza facilmente
         {
             //condizioni se è il momento di generare un razzo
             rocketSpawnTime += timeIncreaseDifficulty + Random.Range(0f, timeIncreaseDifficulty/3); //in modo da randomizzarlo per un colpo

@@ -336,7 +336,7 @@ public class GameManager : MonoBehaviour
 
     }
 
-    public UnityEngine.GameObject tutorial;
+    public GameObject tutorial;
     public bool playerBool;
 
     private ClassificaScript classifica;
