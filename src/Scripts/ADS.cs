@@ -17,9 +17,9 @@ public class ADS : MonoBehaviour
         }
     }
 
-    private void Adresults(ShowResult showOptions)
+    private void Adresults(ShowResult showResult)
     {
-        switch (showOptions)
+        switch (showResult)
         {
             case ShowResult.Failed:
                 print("error");

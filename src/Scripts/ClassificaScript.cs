@@ -63,7 +63,7 @@ public class ClassificaScript : MonoBehaviour
 
                 int count = 1;
 
-                foreach (var retunJson in parse.punteggi)
+                foreach (var punteggio in parse.punteggi)
                 {
                     GameObject obj = Instantiate(OgettoPrefab);
 
@@ -85,19 +85,19 @@ public class ClassificaScript : MonoBehaviour
 
                     obj.transform.Find("Numero").gameObject.GetComponent<Text>().text = (count++).ToString();
 
-                    obj.transform.Find("Dispositivo").gameObject.GetComponent<Image>().sprite = (retunJson.dispositivo == "Apple" ? Dispositivi[1] : retunJson.dispositivo == "Computer" ? Dispositivi[2] : Dispositivi[0]);
+                    obj.transform.Find("Dispositivo").gameObject.GetComponent<Image>().sprite = (punteggio.dispositivo == "Apple" ? Dispositivi[1] : punteggio.dispositivo == "Computer" ? Dispositivi[2] : Dispositivi[0]);
 
                     //controlla e salva se è il tuo username e punteggio così metti a diverso colore
-                    if (retunJson.username == PlayerPrefs.GetString("login").Split('|')[0])
+                    if (punteggio.username == PlayerPrefs.GetString("login").Split('|')[0])
                     {
                         obj.transform.Find("Username").gameObject.GetComponent<Text>().color = Color.blue;
 
                         obj.transform.Find("Score").gameObject.GetComponent<Text>().color = Color.blue;
                     }
 
-                    obj.transform.Find("Username").gameObject.GetComponent<Text>().text = retunJson.username;
+                    obj.transform.Find("Username").gameObject.GetComponent<Text>().text = punteggio.username;
 
-                    obj.transform.Find("Score").gameObject.GetComponent<Text>().text = retunJson.valore.ToString();
+                    obj.transform.Find("Score").gameObject.GetComponent<Text>().text = punteggio.valore.ToString();
                 }
             }
             catch { }
@@ -145,8 +145,8 @@ public class ClassificaScript : MonoBehaviour
 
         if (container.transform.childCount > 0)
         {
-            LayoutElement[] titleElements = container.GetComponentsInChildren<LayoutElement>();
-            foreach(LayoutElement obj in titleElements)
+            LayoutElement[] righe = container.GetComponentsInChildren<LayoutElement>();
+            foreach(LayoutElement obj in righe)
             {
                 Destroy(obj.gameObject);
             }

@@ -42,20 +42,20 @@ public class LogInRegistration : MonoBehaviour
 
     IEnumerator LogIn(WWWForm form) //coroutine per controllare la corrtetzza dei dati
     {
-        WWW www1 = new WWW("https://game-server.example/fallroyale/1.0.5/loginSeason.php", form);
-        yield return www1;
-        Debug.Log(www1.text);
+        WWW www = new WWW("https://game-server.example/fallroyale/1.0.5/loginSeason.php", form);
+        yield return www;
+        Debug.Log(www.text);
 
-        if (www1.text == string.Empty)
+        if (www.text == string.Empty)
         {
             Debug.Log("nessuna connessione");
         }
         else
         {
-            if (www1.text.Contains("LOGGED|"))
+            if (www.text.Contains("LOGGED|"))
             {
                 Debug.Log("hai effettuato l'accesso");
-                string[] s = www1.text.Split('|');
+                string[] s = www.text.Split('|');
 
                 if (PlayerPrefs.HasKey("season"))
                 {
@@ -98,26 +98,26 @@ public class LogInRegistration : MonoBehaviour
     //coroutine per fare log in con un altro account
     IEnumerator LogAnotherAccount(WWWForm form)
     {
-        WWW www1 = new WWW("https://game-server.example/fallroyale/1.0.5/loginAnotherAccount.php", form);
+        WWW www = new WWW("https://game-server.example/fallroyale/1.0.5/loginAnotherAccount.php", form);
 
-        yield return www1;
+        yield return www;
 
-        Debug.Log(www1.text);
+        Debug.Log(www.text);
 
-        if(www1.text == string.Empty)
+        if(www.text == string.Empty)
         {
             Debug.Log("nessuna connessione");
             rispostaText.text = "no connection...";
         }
         else
         {
-            if (www1.text.Contains("|")) //se la stringa che restituisce alla fine ha un |
+            if (www.text.Contains("|")) //se la stringa che restituisce alla fine ha un |
             {
-                if (www1.text.Split('|')[0] != string.Empty)
+                if (www.text.Split('|')[0] != string.Empty)
                 {
                     Debug.Log("i dati sono corretti");
                     rispostaText.text = "succesful login";
-                    PlayerPrefs.SetFloat("record", float.Parse(www1.text.Split('|')[1], System.Globalization.CultureInfo.InvariantCulture));
+                    PlayerPrefs.SetFloat("record", float.Parse(www.text.Split('|')[1], System.Globalization.CultureInfo.InvariantCulture));
 
                     PlayerPrefs.SetString("login", username.text + "|" + password.text);
                     username.text = string.Empty;
