@@ -56,7 +56,7 @@ public class GiocoTest : IDisposable
     //la riga dello schermo di un oggetto attivo, null se non si vede
     static string Riga(string nome) => Comandi.Esegui("show").Split('\n').Select(r => r.Trim()).FirstOrDefault(r => r.StartsWith(nome + " ("));
 
-    static void Registrati(string usern) => Esegui("type RegUsername " + usern, "type RegPassword segreto", "click AccountData.Registrazione", "wait 2.1");
+    static void Registrati(string usern, string password = "segreto") => Esegui("type RegUsername " + usern, "type RegPassword " + password, "click AccountData.Registrazione", "wait 2.1");
 
     static void Partita() => Esegui("click GameManager.StartGame", "click GameManager.StartGame");
 
@@ -112,7 +112,8 @@ public class GiocoTest : IDisposable
     [Fact]
     public void AccessoSalvatoEStagioneNuova()
     {
-        Esegui("restart", "type RegUsername mario", "type RegPassword segre|to", "click AccountData.Registrazione", "wait 2.1"); //una password con la barra
+        Esegui("restart");
+        Registrati("mario", "segre|to"); //una password con la barra
         PlayerPrefs.SetFloat("record", 12);
         Esegui("restart");
         Assert.Null(Riga("RegistrationPanel"));
@@ -232,7 +233,8 @@ public class GiocoTest : IDisposable
     public void FinePartitaSuUnBlocco()
     {
         Virgola();
-        Esegui("restart", "type RegUsername mario", "type RegPassword segre|to", "click AccountData.Registrazione", "wait 2.1"); //una password con la barra
+        Esegui("restart");
+        Registrati("mario", "segre|to"); //una password con la barra
         Partita();
         Esegui("wait 10");
         Assert.Null(Riga("Player"));
